@@ -117,7 +117,11 @@ public class SpawnerControl : MonoBehaviour {
                 {
                     Vector3 vec = new Vector3(Random.Range(-RandomPos.x, RandomPos.x), 0, RandomPos.z);                   
                     yield return new WaitForSeconds(CreateWait);
-                    GameObject createFromEnemyShip = Instantiate(EnemyShip, vec, Quaternion.identity);
+                    // A wave under way when the game ends sends no more ships.
+                    if (GameOverControl == false)
+                    {
+                        GameObject createFromEnemyShip = Instantiate(EnemyShip, vec, Quaternion.identity);
+                    }
                 }
                 ++EnemyCount;
             }
