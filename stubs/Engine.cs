@@ -113,7 +113,7 @@ public class MonoBehaviour : Component
         }
     }
 
-    public void Invoke(string methodName, float time) => Engine.Later(time, gameObject, () => gameObject.SendMessage(methodName));
+    public void Invoke(string methodName, float time) => Engine.Later(time, gameObject, () => GameObject.Call(this, methodName));
 }
 
 public class Transform : Component
