@@ -49,6 +49,7 @@ public class SpawnerControl : MonoBehaviour {
 
         Score = 0;
         ScoreText.text = "SCORE : " + Score;
+        PlayerPrefs.SetInt("Scorekayit", Score);
         AsteroidDieCount = 0;
         EnemyDieCount = 0;
         // An absent key reads as 0.
