@@ -51,7 +51,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_MenuShowsLastScoreAndHighScore()
+    public void MenuShowsLastScoreAndHighScore()
     {
         PlayerPrefs.SetInt("Scorekayit", 35);
         PlayerPrefs.SetInt("HighScore", 120);
@@ -60,7 +60,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_AdvertOnlyWhenRunCountIsTwo()
+    public void AdvertOnlyWhenRunCountIsTwo()
     {
         PlayerPrefs.SetInt("reklamSayaci", 0);
         int shown = Advertisement.shownCount;
@@ -77,7 +77,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_PlayStartsLevelWithTimeRunningAndQuitQuits()
+    public void PlayStartsLevelWithTimeRunningAndQuitQuits()
     {
         Load("MainMenu");
         Application.quitAsked = false;
@@ -90,7 +90,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_KeysFlyRollAndFireOnlyWhileJumpHeld()
+    public void KeysFlyRollAndFireOnlyWhileJumpHeld()
     {
         Load("Level 1");
         var ship = One<PlayerControl>().GetComponent<Rigidbody>();
@@ -109,7 +109,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_TouchSendsShipToPointStopsPastItAndFiresAlone()
+    public void TouchSendsShipToPointStopsPastItAndFiresAlone()
     {
         Load("Level 1", true);
         var ship = One<MoveTouch>().GetComponent<Rigidbody>();
@@ -128,7 +128,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_WavesOfRocksThenEnemyShipsOverHundredUntilGameOver()
+    public void WavesOfRocksThenEnemyShipsOverHundredUntilGameOver()
     {
         PlayerPrefs.SetInt("HighScore", 500);
         Load("Level 1", false, 1);
@@ -155,7 +155,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_BackgroundTilesScrollAndLeapfrog()
+    public void BackgroundTilesScrollAndLeapfrog()
     {
         Load("Level 1");
         var spawner = One<SpawnerControl>();
@@ -168,7 +168,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_ShotRockLosesHealthThenExplodesAndScores()
+    public void ShotRockLosesHealthThenExplodesAndScores()
     {
         PlayerPrefs.SetInt("Scorekayit", 0);
         Load("Level 1");
@@ -201,7 +201,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_ShipHitEndsGameAndSavesBeatenHighScore()
+    public void ShipHitEndsGameAndSavesBeatenHighScore()
     {
         PlayerPrefs.SetInt("HighScore", 10);
         Load("Level 1");
@@ -218,7 +218,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_RocksAndShotsFlyAlongSpawnForwardAndRocksSpin()
+    public void RocksAndShotsFlyAlongSpawnForwardAndRocksSpin()
     {
         Load("Level 1");
         var turned = Quaternion.Euler(0, 90, 0);
@@ -231,7 +231,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_EnemyTurnsTowardPlayerAndFiresEveryTwoSeconds()
+    public void EnemyTurnsTowardPlayerAndFiresEveryTwoSeconds()
     {
         Load("Level 1");
         var player = One<PlayerControl>().transform;
@@ -252,7 +252,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_EffectsExpireAndWhatLeavesBorderIsDestroyed()
+    public void EffectsExpireAndWhatLeavesBorderIsDestroyed()
     {
         Load("Level 1");
         Object.Instantiate(One<PlayerControl>().Bullet, new Vector3(0, 0, 15), Quaternion.identity);
@@ -268,7 +268,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_PauseFreezesTimeAndSwitchesPanels()
+    public void PauseFreezesTimeAndSwitchesPanels()
     {
         Load("Level 1", false, 0.5f);
         var pause = One<Pause>();
