@@ -94,7 +94,7 @@ public class SpawnerControl : MonoBehaviour {
                     Vector3 vec = new Vector3(Random.Range(-RandomPos.x, RandomPos.x), 0, RandomPos.z);
                     // The prefab is picked at random, so one wave can repeat a prefab or skip
                     // another.
-                    GameObject createFromEnemies = Instantiate(Enemies[Random.Range(0, Enemies.Length)], vec, Quaternion.identity);
+                    Instantiate(Enemies[Random.Range(0, Enemies.Length)], vec, Quaternion.identity);
                     yield return new WaitForSeconds(CreateWait);
                 }
                 
@@ -121,7 +121,7 @@ public class SpawnerControl : MonoBehaviour {
                     // A wave under way when the game ends sends no more ships.
                     if (GameOverControl == false)
                     {
-                        GameObject createFromEnemyShip = Instantiate(EnemyShip, vec, Quaternion.identity);
+                        Instantiate(EnemyShip, vec, Quaternion.identity);
                     }
                 }
                 ++EnemyCount;
