@@ -26,9 +26,9 @@ public class FacesPlayer : MonoBehaviour
         if (Player == null) {
            
            
-            GameObject m = GameObject.FindGameObjectWithTag("Player");
-            if (m != null) { 
-            this.Player = m.transform;
+            GameObject playerObject = GameObject.FindGameObjectWithTag("Player");
+            if (playerObject != null) { 
+            this.Player = playerObject.transform;
             }
             
         }
